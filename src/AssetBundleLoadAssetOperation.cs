@@ -1,0 +1,5 @@
+public abstract class AssetBundleLoadAssetOperation : AssetBundleLoadOperation
+{
+    public abstract T GetAsset<T>() where T : UnityEngine.Object;
+
+}
