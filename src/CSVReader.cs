@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 /// </summary>
 public class CSVReader : MonoBehaviour 
 {	/// <summary>
-	/// Builds a debug text of the grid.
+	/// Logs the grid's text, a line per row and "|" after each cell.
 	/// </summary>
 	/// <param name="grid">Grid.</param>
 	public static void DebugOutputGrid(string[,] grid)
@@ -27,6 +27,7 @@ public class CSVReader : MonoBehaviour
 			}
 			textOutput += "\n";
 		}
+		Debug.Log(textOutput);
 	}
 	
 	/// <summary>

@@ -26,6 +26,10 @@ public class EnemySeqData
     public List<Sequence> _seq;
 }
 
+public class Sequence
+{
+}
+
 //=======================================================
 //  업그레이드 데이터
 //======================================================
@@ -128,6 +132,14 @@ public class GameSettings
     public List<int> _hellfireHPSecRegen;
     public List<int> _hellfireReviveSec;
     public int _adsShieldCount;
+}
+
+public class PlayerData
+{
+    public float _attack;
+    public float _defence;
+    public float _attackRate;
+    public float _critRate;
 }
 
 public class PlayerUpgradeData

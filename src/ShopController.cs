@@ -219,7 +219,7 @@ public class ShopController : MonoBehaviour
         {
             for (int i = 0; i < _gunPassive.Count; i++)
             {
-                if (i == data._passive.Count)
+                if (i >= data._passive.Count)
                 {
                     _gunPassive[i].gameObject.SetActive(false);
                 }
