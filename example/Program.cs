@@ -31,6 +31,8 @@ public static class Program
             Scenes.Build(level);
         };
         Engine.Load(0);
+        Engine.Frame();
+        PrintScreen();
         for (int second = 0; second < 3; second++)
         {
             Engine.Run(1f);

@@ -16,6 +16,9 @@ namespace UnityEngine
         public static Action<int> SceneBuilder;
 
         internal static bool loading;
+        internal static int frame;
+        // Scaled time, kept in double so that waits end on the frame they are due.
+        internal static double clock;
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static int pendingLevel = -1;
         static AsyncOperation pendingOperation;
@@ -23,8 +26,10 @@ namespace UnityEngine
         // One frame: a pending scene load, Start, Update, coroutines, then the end of the frame.
         public static void Frame()
         {
+            frame++;
             Time.deltaTime = Step * Time.timeScale;
-            Time.time += Time.deltaTime;
+            clock += Time.deltaTime;
+            Time.time = (float)clock;
             if (pendingLevel >= 0)
                 LoadNow();
             foreach (MonoBehaviour b in Running().Where(b => !b.started))
@@ -60,6 +65,7 @@ namespace UnityEngine
             routines.Clear();
             pendingLevel = -1;
             Time.time = 0;
+            clock = 0;
             Time.timeScale = 1;
             PlayerPrefs.DeleteAll();
         }
@@ -148,7 +154,8 @@ namespace UnityEngine
         internal string method;
         internal bool done;
         object wait;
-        float until;
+        double until;
+        int stepFrame;
 
         internal void Step()
         {
@@ -158,21 +165,23 @@ namespace UnityEngine
                 return;
             }
             wait = routine.Current;
+            stepFrame = Engine.frame;
             if (wait is WaitForSeconds seconds)
-                until = Time.time + seconds.seconds;
+                until = Engine.clock + seconds.seconds - 1e-6;
         }
 
-        // Null waits for the next frame; a coroutine, a request or a load until it is done.
+        // Null waits for the next frame; a coroutine, a request or a load until it is done, and the
+        // others no less than a frame.
         internal bool Ready(bool endOfFrame)
         {
             if (wait is WaitForEndOfFrame)
                 return endOfFrame;
             if (wait is Coroutine coroutine)
                 return coroutine.done;
-            if (endOfFrame)
+            if (endOfFrame || stepFrame == Engine.frame)
                 return false;
             if (wait is WaitForSeconds)
-                return Time.time >= until;
+                return Engine.clock >= until;
             if (wait is WWW request)
                 return request.isDone;
             return !(wait is AsyncOperation operation) || operation.isDone;
