@@ -30,7 +30,7 @@ public static class Program
             Console.WriteLine("scene " + level);
             Scenes.Build(level);
         };
-        Engine.Load(0);
+        Application.LoadLevel(0);
         Engine.Frame();
         PrintScreen();
         for (int second = 0; second < 3; second++)

@@ -23,7 +23,7 @@ public abstract class GameTest
         EveryplayManager.Instance.recording = false;
         Console.SetOut(output);
         Engine.SceneBuilder = Scenes.Build;
-        Engine.Load(0);
+        Application.LoadLevel(0);
         Engine.Run(seconds);
     }
 

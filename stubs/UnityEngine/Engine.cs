@@ -31,7 +31,10 @@ namespace UnityEngine
             clock += Time.deltaTime;
             Time.time = (float)clock;
             if (pendingLevel >= 0)
-                LoadNow();
+            {
+                Load(pendingLevel);
+                pendingOperation.isDone = true;
+            }
             foreach (MonoBehaviour b in Running().Where(b => !b.started))
             {
                 b.started = true;
@@ -49,13 +52,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < Math.Round(seconds / Step); i++)
                 Frame();
-        }
-
-        // Loads scene n at once, as the player does for its first scene.
-        public static void Load(int level)
-        {
-            pendingLevel = level;
-            LoadNow();
         }
 
         // Ends everything, kept objects too, and starts time again, so a test begins clean.
@@ -82,9 +78,9 @@ namespace UnityEngine
             return pendingOperation = new AsyncOperation();
         }
 
-        static void LoadNow()
+        // Destroys every root object not kept by DontDestroyOnLoad and builds scene n.
+        internal static void Load(int level)
         {
-            int level = pendingLevel;
             pendingLevel = -1;
             GameObject.DestroyAll(GameObject.live.Where(g => g.transform.parent == null && !g.keep).ToList());
             List<GameObject> kept = GameObject.live.ToList();
@@ -93,8 +89,6 @@ namespace UnityEngine
             loading = false;
             foreach (GameObject g in GameObject.live.Except(kept).Where(g => g.transform.parent == null).ToList())
                 g.Wake();
-            if (pendingOperation != null)
-                pendingOperation.isDone = true;
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
@@ -202,12 +196,12 @@ namespace UnityEngine
             get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
 
-        // As in Unity, the scene changes on the next frame.
         public static void LoadLevel(int index)
         {
-            Engine.Schedule(index);
+            Engine.Load(index);
         }
 
+        // The scene changes on the next frame.
         public static AsyncOperation LoadLevelAsync(int index)
         {
             return Engine.Schedule(index);

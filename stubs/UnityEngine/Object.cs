@@ -57,7 +57,7 @@ namespace UnityEngine
 
         public static implicit operator bool(Object obj) { return obj != null; }
 
-        public override bool Equals(object other) { return other is Object o && this == o; }
+        public override bool Equals(object other) { return ReferenceEquals(this, other) || other == null && destroyed; }
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
