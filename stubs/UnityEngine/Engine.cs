@@ -29,7 +29,6 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = Step * Time.timeScale;
             clock += Time.deltaTime;
-            Time.time = (float)clock;
             if (pendingLevel >= 0)
             {
                 Load(pendingLevel);
@@ -60,7 +59,6 @@ namespace UnityEngine
             GameObject.DestroyAll(GameObject.live.ToList());
             routines.Clear();
             pendingLevel = -1;
-            Time.time = 0;
             clock = 0;
             Time.timeScale = 1;
             PlayerPrefs.DeleteAll();
@@ -184,7 +182,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; internal set; }
+        public static float time { get { return (float)Engine.clock; } }
         public static float deltaTime { get; internal set; }
         public static float timeScale = 1f;
     }
