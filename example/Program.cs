@@ -3,7 +3,10 @@
 // the scripts would make them:
 //   Class Method [args]   calls that public method of the live component of that class, else of
 //                         its GameObject (e.g. "CreditManager SetActive true"); args are int,
-//                         float, bool, x,y for a Vector2, or a string
+//                         float, bool, an enum's name, x,y for a Vector2, "callback" for a
+//                         CallbackDelegate that prints its value, or a string
+//   Class member value    where no method fits, sets that public field or property
+//                         (e.g. "GameManager _gameWave 2")
 //   key Escape            presses the key for one frame
 //   mouse X Y             moves the pointer
 //   wait S                lets S seconds pass
@@ -98,6 +101,20 @@ public static class Program
                 return;
             }
         }
+        foreach (object target in new object[] { component, component.gameObject })
+        {
+            MemberInfo member = target.GetType().GetMember(methodName).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo p && p.CanWrite);
+            if (args.Length != 1 || member == null)
+                continue;
+            Type memberType = member is FieldInfo field ? field.FieldType : ((PropertyInfo)member).PropertyType;
+            if (!Convert(args[0], memberType, out object value))
+                throw new ArgumentException(args[0] + " is no " + memberType.Name);
+            if (member is FieldInfo)
+                ((FieldInfo)member).SetValue(target, value);
+            else
+                ((PropertyInfo)member).SetValue(target, value);
+            return;
+        }
         throw new ArgumentException("no " + className + "." + methodName + " for those arguments");
     }
 
@@ -113,6 +130,10 @@ public static class Program
             value = b;
         else if (type == typeof(Vector2) && xy.Length == 2)
             value = new Vector2(Number(xy[0]), Number(xy[1]));
+        else if (type.IsEnum && Enum.TryParse(type, word, out object e))
+            value = e;
+        else if (type == typeof(CallbackDelegate) && word == "callback")
+            value = (CallbackDelegate)(v => Console.WriteLine("callback: " + v));
         else
             return type == typeof(string);
         return true;

@@ -3,6 +3,8 @@
 // record what they are told so that the host and the tests can read it.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -11,26 +13,62 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    // Kept in memory for the run.
+    // Kept in a file beside the program, as Unity keeps them on disk: read at the first use and
+    // written on each change.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
+        static Dictionary<string, object> values;
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (values == null)
+                {
+                    values = new Dictionary<string, object>();
+                    if (File.Exists(file))
+                    {
+                        foreach (KeyValuePair<string, JsonElement> pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)))
+                            values[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? pair.Value.GetInt32() : pair.Value.GetString();
+                    }
+                }
+                return values;
+            }
+        }
+
+        static void Write()
+        {
+            File.WriteAllText(file, JsonSerializer.Serialize(Values));
+        }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            return values.TryGetValue(key, out object v) ? (int)v : defaultValue;
+            return Values.TryGetValue(key, out object v) ? (int)v : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { values[key] = value; }
+        public static void SetInt(string key, int value)
+        {
+            Values[key] = value;
+            Write();
+        }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            return values.TryGetValue(key, out object v) ? (string)v : defaultValue;
+            return Values.TryGetValue(key, out object v) ? (string)v : defaultValue;
         }
 
-        public static void SetString(string key, string value) { values[key] = value; }
+        public static void SetString(string key, string value)
+        {
+            Values[key] = value;
+            Write();
+        }
 
-        public static void DeleteAll() { values.Clear(); }
+        public static void DeleteAll()
+        {
+            Values.Clear();
+            Write();
+        }
     }
 
     public enum KeyCode
