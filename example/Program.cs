@@ -84,7 +84,8 @@ public static class Program
     {
         Type type = typeof(UIManager).Assembly.GetType(className) ?? throw new ArgumentException("no class " + className);
         Component component = (Component)(Object.FindObjectOfType(type) ?? Object.FindObjectOfType(type, true)) ?? throw new ArgumentException("no " + className + " in this scene");
-        foreach (object target in new object[] { component, component.gameObject })
+        object[] targets = { component, component.gameObject };
+        foreach (object target in targets)
         {
             foreach (MethodInfo method in target.GetType().GetMethods().Where(m => m.Name == methodName))
             {
@@ -101,7 +102,7 @@ public static class Program
                 return;
             }
         }
-        foreach (object target in new object[] { component, component.gameObject })
+        foreach (object target in targets)
         {
             MemberInfo member = target.GetType().GetMember(methodName).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo p && p.CanWrite);
             if (args.Length != 1 || member == null)

@@ -32,8 +32,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type, bool includeInactive = false)
         {
-            return GameObject.live.Where(g => includeInactive || g.activeInHierarchy)
-                .SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+            return FindObjectsOfType<Component>(includeInactive).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
         public static T FindObjectOfType<T>() where T : Object
