@@ -79,8 +79,8 @@ public class AdColonyManager : MonoBehaviour
         MacaronSDK.Preloader.ShowPreloader(LocalTextData.GetLocalText("TEXT_WAIT_AD_1",DataManager.Instance._languageKey), LocalTextData.GetLocalText("TEXT_WAIT_AD_2", DataManager.Instance._languageKey));
 
         AdColony.VideoFinishedWithInfoDelegate VideoFinishedWithInfoDelegate = null;
-        // The handler unsubscribes itself first so it fires once per Show call; if the ad never
-        // finishes it stays attached and fires on a later ad.
+        // The handler unsubscribes itself first so it fires once per Show call; a Show that finds no
+        // ad takes it off too, so it cannot fire on a later ad.
         VideoFinishedWithInfoDelegate = (AdColonyAd info) => {
             AdColony.OnVideoFinishedWithInfo -= VideoFinishedWithInfoDelegate;
 
@@ -92,7 +92,12 @@ public class AdColonyManager : MonoBehaviour
 
         string zoneId = GetZoneIdFromName(zoneName);
         // Up to 3 checks 1 second apart, about 2 seconds before failure is reported.
-        _instance.StartCoroutine(_instance.CoRetryShow(zoneId, 3, 1.0f, failedCallback));
+        _instance.StartCoroutine(_instance.CoRetryShow(zoneId, 3, 1.0f, () => {
+            AdColony.OnVideoFinishedWithInfo -= VideoFinishedWithInfoDelegate;
+            if(failedCallback != null) {
+                failedCallback();
+            }
+        }));
     }
     IEnumerator CoRetryShow(string zoneId, int retryCount, float delay, Action failedCallback = null) {
         for(int i = 0; i < retryCount; i++) {
@@ -101,8 +106,12 @@ public class AdColonyManager : MonoBehaviour
                 Debug.Log("Show");
                 AdColony.ShowVideoAd(zoneId);
                 break;
-            } else if(i == retryCount - 1 && failedCallback != null) {
-                failedCallback();
+            } else if(i == retryCount - 1) {
+                // No ad came, so the preloader that Show put up goes again.
+                MacaronSDK.Preloader.HidePreloader();
+                if(failedCallback != null) {
+                    failedCallback();
+                }
             }
             yield return new WaitForSeconds(delay);
         }

@@ -63,7 +63,7 @@ public class GameResultManager : MonoBehaviour
 		for (int i =0; i < _inGameButton.Count; i++)
 			_inGameButton [i].SetActive (false);
 
-		// Unsubscribed in OnDestroy.
+		// Unsubscribed in OnDisable, so another showing does not add them twice.
 		AdsTimer.Instance.OnAdsEnableDelegate += this.ShowAdsButton;
 
 		PopupManager.Instance._backKeyDefaultState = true;
@@ -87,7 +87,7 @@ public class GameResultManager : MonoBehaviour
 		DataManager.Instance.CheckCoinUseable();
 	}
 
-	void OnDestroy ()
+	void OnDisable ()
 	{
 		AdsTimer.Instance.OnAdsEnableDelegate -= this.ShowAdsButton;
 		PopupManager.Instance.DefaultBackKeyDelegate -= this.BackKeyDelegate;
@@ -321,11 +321,12 @@ public class GameResultManager : MonoBehaviour
 			}
 
 
-			// Past -1195 the road jumps back 341 units. The origin is reset and nowCycle rises so
-			// the formula above continues from the new place.
+			// Past -1195 the road jumps back 341 units. nowCycle rises, which moves the formula
+			// above back by halfStage * 8.6 units, so the origin takes only the rest of the jump
+			// and the formula continues from the new place.
 			if (_miniRoadMoveFirst.localPosition.x < -1195f) {
 				_miniRoadMoveFirst.localPosition = new Vector2 (_miniRoadMoveFirst.localPosition.x + 341, _miniRoadMoveFirst.localPosition.y);
-				miniRoadOriPosX = _miniRoadMoveFirst.localPosition.x;
+				miniRoadOriPosX += 341 - halfStage * 8.6f;
 				nowCycle++;
 			}
 

@@ -231,6 +231,8 @@ public class UIManager : MonoBehaviour
 	{
 		if(flag)
 		{
+			// A pending off from an earlier call would hide it again.
+			StopCoroutine("SkipEffectBGOff");
 			_skipEffectBG.gameObject.SetActive(flag);
 			StartCoroutine(UtilFuncs.ImageFadeTo(_skipEffectBG, 1.0f, 1.0f));
 			

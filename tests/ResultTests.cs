@@ -43,7 +43,10 @@ public class ResultTests : GameTest
         Engine.Run(1f);
         Assert.True(failed);
         Assert.False(done);
-        Assert.True(Preloader.showing);
+        Assert.False(Preloader.showing);
+
+        AdColonyManager.Show("video");
+        Assert.False(done);
     }
 
     [Fact]
@@ -85,6 +88,10 @@ public class ResultTests : GameTest
         Assert.True(result._bestSign.activeSelf);
         Assert.Equal(29 * 8.6f, result._bestSign.transform.localPosition.x, 3);
         Assert.Equal(150, DataManager.Instance._highScore);
+
+        // Past the wrap point the road goes on from where it jumped back.
+        ShowResult(250, 5f);
+        Assert.Equal(-340f - 169 * 8.6f + 2 * 341, result._miniRoadMoveFirst.localPosition.x, 3);
     }
 
     [Fact]
@@ -143,6 +150,8 @@ public class ResultTests : GameTest
         Assert.False(result._adsButton.activeSelf);
         Assert.True(result._coolTime.gameObject.activeSelf);
         Assert.Equal("00:58", result._coolTime._timeText.text);
+        result.gameObject.SetActive(false);
+        result.gameObject.SetActive(true);
         Engine.Run(58f);
         Assert.True(result._adsButton.activeSelf);
         Assert.False(result._coolTime.gameObject.activeSelf);

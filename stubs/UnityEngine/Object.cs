@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine, written from what the game's scripts call: objects, components,
-// their lifecycle (Awake, OnEnable, Start, Update, OnDestroy) and the transform tree. No rendering.
+// their lifecycle (Awake, OnEnable, Start, Update, OnDisable, OnDestroy) and the transform tree. No
+// rendering.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,9 +92,13 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             bool was = activeInHierarchy;
+            List<GameObject> awake = Subtree().Where(g => g.activeInHierarchy).ToList();
             active = value;
             if (was && !activeInHierarchy)
+            {
+                Disable(awake);
                 Engine.StopInactiveCoroutines();
+            }
             else if (!was && activeInHierarchy && !Engine.loading)
                 Wake();
         }
@@ -142,10 +147,19 @@ namespace UnityEngine
                         b.Awaken();
         }
 
-        // OnDestroy for every awakened component first, then the objects are gone.
+        // OnDisable for the awakened components of objects that were active, as Unity does when
+        // they go inactive or are destroyed.
+        static void Disable(IEnumerable<GameObject> objects)
+        {
+            foreach (MonoBehaviour b in objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList())
+                b.Call("OnDisable");
+        }
+
+        // OnDisable and OnDestroy for every awakened component first, then the objects are gone.
         internal static void DestroyAll(IEnumerable<GameObject> roots)
         {
             List<GameObject> dying = roots.SelectMany(g => g.Subtree()).Where(g => !g.destroyed).ToList();
+            Disable(dying.Where(g => g.activeInHierarchy).ToList());
             foreach (MonoBehaviour b in dying.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList())
                 b.Call("OnDestroy");
             foreach (GameObject g in dying)
