@@ -92,11 +92,12 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             bool was = activeInHierarchy;
-            List<GameObject> awake = Subtree().Where(g => g.activeInHierarchy).ToList();
+            // What goes inactive with this object, read before the change.
+            List<GameObject> disabled = was && !value ? Subtree().Where(g => g.activeInHierarchy).ToList() : null;
             active = value;
-            if (was && !activeInHierarchy)
+            if (disabled != null)
             {
-                Disable(awake);
+                CallAwoken(disabled, "OnDisable");
                 Engine.StopInactiveCoroutines();
             }
             else if (!was && activeInHierarchy && !Engine.loading)
@@ -147,21 +148,20 @@ namespace UnityEngine
                         b.Awaken();
         }
 
-        // OnDisable for the awakened components of objects that were active, as Unity does when
-        // they go inactive or are destroyed.
-        static void Disable(IEnumerable<GameObject> objects)
+        // Calls a lifecycle method of the awakened components of the objects.
+        static void CallAwoken(IEnumerable<GameObject> objects, string method)
         {
             foreach (MonoBehaviour b in objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList())
-                b.Call("OnDisable");
+                b.Call(method);
         }
 
-        // OnDisable and OnDestroy for every awakened component first, then the objects are gone.
+        // OnDisable for the active ones and OnDestroy for every awakened component first, as Unity
+        // does, then the objects are gone.
         internal static void DestroyAll(IEnumerable<GameObject> roots)
         {
             List<GameObject> dying = roots.SelectMany(g => g.Subtree()).Where(g => !g.destroyed).ToList();
-            Disable(dying.Where(g => g.activeInHierarchy).ToList());
-            foreach (MonoBehaviour b in dying.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList())
-                b.Call("OnDestroy");
+            CallAwoken(dying.Where(g => g.activeInHierarchy), "OnDisable");
+            CallAwoken(dying, "OnDestroy");
             foreach (GameObject g in dying)
             {
                 g.destroyed = true;
