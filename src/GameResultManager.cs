@@ -165,20 +165,20 @@ public class GameResultManager : MonoBehaviour
 	{
 		float time = 0.5f;
 		float startTime = Time.time;
-		float movepos = 0;
-		float movepos1 = 0;
+		float playerPosX = 0;
+		float miniRoadPosX = 0;
 
-		float playerOringPosX = _playerObj.localPosition.x;
+		float playerOriPosX = _playerObj.localPosition.x;
 
-		float miniloadOriPosX = _miniRoadMoveFirst.localPosition.x;
+		float miniRoadOriPosX = _miniRoadMoveFirst.localPosition.x;
 
 		while (true) {
 			float nowT = (Time.time - startTime) / time;
-			movepos = (int)Mathf.Lerp (playerOringPosX, 0f, nowT);
-			movepos1 = (int)Mathf.Lerp (miniloadOriPosX, -340f, nowT);
+			playerPosX = (int)Mathf.Lerp (playerOriPosX, 0f, nowT);
+			miniRoadPosX = (int)Mathf.Lerp (miniRoadOriPosX, -340f, nowT);
 
-			_playerObj.localPosition = new Vector2 (movepos, _playerObj.localPosition.y);
-			_miniRoadMoveFirst.localPosition = new Vector2 (movepos1, _miniRoadMoveFirst.localPosition.y);
+			_playerObj.localPosition = new Vector2 (playerPosX, _playerObj.localPosition.y);
+			_miniRoadMoveFirst.localPosition = new Vector2 (miniRoadPosX, _miniRoadMoveFirst.localPosition.y);
 
 			if (nowT >= 1f)
 				break;
@@ -194,10 +194,9 @@ public class GameResultManager : MonoBehaviour
 		float startTime = Time.time;
 		int updateScore = 0;
 		int originBestScore = _bestScore;
-		float playerOringPosX = _playerObj.localPosition.x;
+		float playerOriPosX = _playerObj.localPosition.x;
 		float miniRoadOriPosX = _miniRoadMoveFirst.localPosition.x;
 		bool isOver = false;
-		int scoreOver = 0;
 
 		while (true) {
 			float nowT = (Time.time - startTime) / time;
@@ -222,7 +221,7 @@ public class GameResultManager : MonoBehaviour
 			if (isOver)
 				break;
 
-			_playerObj.localPosition = new Vector2 (playerOringPosX + (updateScore - 1) * 8.6f, _playerObj.localPosition.y);
+			_playerObj.localPosition = new Vector2 (playerOriPosX + (updateScore - 1) * 8.6f, _playerObj.localPosition.y);
 
 
 			// _playBestScore makes the kick sound and animation play at most once per result.
@@ -267,12 +266,11 @@ public class GameResultManager : MonoBehaviour
 	/// </summary>
 	void CheckCanSkip (int score)
 	{
-		int tempScore = score;
-		if (tempScore > 20) 
+		if (score > 20) 
 		{
-			int can = (tempScore - 20) / 10;
-			int can2 = DataManager.Instance._gameSettings._stageJumpMax / 10;
-			can = Mathf.Min (can,can2);
+			int can = (score - 20) / 10;
+			int maxCan = DataManager.Instance._gameSettings._stageJumpMax / 10;
+			can = Mathf.Min (can,maxCan);
 			if (can > 0)
 			{
 				int preCan = PlayerPrefs.GetInt ("CanSkipCount", 0);
@@ -294,7 +292,6 @@ public class GameResultManager : MonoBehaviour
 		int updateScore = 0;
 		int originBestScore = _bestScore;
 		float miniRoadOriPosX = _miniRoadMoveFirst.localPosition.x;
-		float tttt = 0;
 
 		int halfStage = 40;
 		int nowCycle = 0;
@@ -582,7 +579,6 @@ public class GameResultManager : MonoBehaviour
 		SoundManager.Instance.PlaySFXSound ("SFX_sell");
 
 		int getCoin = 0;
-		int coinResult = 0;
 
 		for (int i = 0; i < DataManager.Instance._upgradePrice [0]._data.Count; i++) {
                 
@@ -596,9 +592,7 @@ public class GameResultManager : MonoBehaviour
 				getCoin += DataManager.Instance._upgradePrice [0]._data [i];
 		} 
 
-		coinResult = (int)Mathf.Ceil (Mathf.Sqrt (getCoin) * 12f / 10f) * 10;
-
-		return coinResult;
+		return (int)Mathf.Ceil (Mathf.Sqrt (getCoin) * 12f / 10f) * 10;
 
 	}
 
