@@ -76,11 +76,6 @@ public class ShopController : MonoBehaviour
     float _totalSpd;
     float _totalCrt;
 
-    float _AtkB;
-    float _AtkC;
-    float _DefB;
-    float _DefC;
-
     string ATK;
     string SPD;
     string DEF;
@@ -98,12 +93,12 @@ public class ShopController : MonoBehaviour
         _upgradeStatsText.text = LocalTextData.GetLocalText("TEXT_UPGRADE", DataManager.Instance._languageKey);
         _upgradeWeaponText.text = LocalTextData.GetLocalText("TEXT_WEAPON", DataManager.Instance._languageKey);
         ATK = LocalTextData.GetLocalText("TEXT_STAT_ATK", DataManager.Instance._languageKey);
-        SPD = LocalTextData.GetLocalText("TEXT_STAT_DEF", DataManager.Instance._languageKey);
-        DEF = LocalTextData.GetLocalText("TEXT_STAT_SPD", DataManager.Instance._languageKey);
+        DEF = LocalTextData.GetLocalText("TEXT_STAT_DEF", DataManager.Instance._languageKey);
+        SPD = LocalTextData.GetLocalText("TEXT_STAT_SPD", DataManager.Instance._languageKey);
         CRI = LocalTextData.GetLocalText("TEXT_STAT_CRT", DataManager.Instance._languageKey);
         _atkText.text = ATK;
-        _defText.text = SPD;
-        _spdText.text = DEF;
+        _defText.text = DEF;
+        _spdText.text = SPD;
         _criText.text = CRI;
         SetWeapon();
         CalculateAll();
@@ -111,7 +106,7 @@ public class ShopController : MonoBehaviour
     #endregion
 
     #region Set Function
-    public void SetWeaponDeem()
+    public void SetWeaponDim()
     {
         for (int i = 0; i < _weaponList.Count; i++)
         {
@@ -183,8 +178,7 @@ public class ShopController : MonoBehaviour
 
     public void CalculateAll()
     {
-        PassiveEffect _passiveData = new PassiveEffect();
-        _passiveData = PassiveManager.Instance.GetPassiveData();
+        PassiveEffect _passiveData = PassiveManager.Instance.GetPassiveData();
         _totalAtk = (DataManager.Instance._playerData._attack + DataManager.Instance.PlayerAtkLv * DataManager.Instance._upgradeData[0]._data._increaseAmount + _currentWeapon._data._damage) * (1+_passiveData._totalDmgUp);
         _totalDef = (DataManager.Instance._playerData._defence + DataManager.Instance.PlayerDefLv * DataManager.Instance._upgradeData[2]._data._increaseAmount)*(1+_passiveData._totalDefUp);
         _totalSpd = (DataManager.Instance._playerData._attackRate + DataManager.Instance.PlayerSpeedLv * DataManager.Instance._upgradeData[1]._data._increaseAmount);

@@ -154,7 +154,7 @@ public class UIManager : MonoBehaviour
 			_showNotiOnStats.SetActive(false);
 		}
 
-		_upgrade.SetWeaponDeem();
+		_upgrade.SetWeaponDim();
 	}
 
     public void DisplayCoin()
@@ -261,29 +261,29 @@ public class UIManager : MonoBehaviour
 	{
 		// Deactivating first makes re-enabling restart the object's effect even when it is already
 		// showing. The index cycles through the pooled objects, so the oldest one is reused.
-		_skipAttackObj[_skipattackeffectOrder].SetActive(false);
-		_skipAttackObj[_skipattackeffectOrder].transform.position = new Vector3(Random.Range(-4.5f, 0), Random.Range(0.5f, -2f), _skipAttackObj[_skipattackeffectOrder].transform.position.z);
-		_skipAttackObj[_skipattackeffectOrder++].SetActive(true);
+		_skipAttackObj[_skipAttackEffectOrder].SetActive(false);
+		_skipAttackObj[_skipAttackEffectOrder].transform.position = new Vector3(Random.Range(-4.5f, 0), Random.Range(0.5f, -2f), _skipAttackObj[_skipAttackEffectOrder].transform.position.z);
+		_skipAttackObj[_skipAttackEffectOrder++].SetActive(true);
 		
 		// Wraps the shared index back to 0 once it has run past the last pooled object.
-		if(_skipattackeffectOrder >= _skipAttackObj.Length)
-			_skipattackeffectOrder = 0;
+		if(_skipAttackEffectOrder >= _skipAttackObj.Length)
+			_skipAttackEffectOrder = 0;
 	}
 	
 	// 스킵 구슬 효과(작은)
 	public void SkipAttackEffectSmall()
 	{
-		// Same round-robin pool as the large version, with its own index _skipattackeffectOrder1.
-		_skipAttackObjSmall[_skipattackeffectOrder1].SetActive(false);
-		_skipAttackObjSmall[_skipattackeffectOrder1].transform.position = new Vector3(Random.Range(-4.5f, 0), Random.Range(0.5f, -2f), _skipAttackObjSmall[_skipattackeffectOrder1].transform.position.z);
-		_skipAttackObjSmall[_skipattackeffectOrder1++].SetActive(true);
+		// Same round-robin pool as the large version, with its own index _skipAttackEffectSmallOrder.
+		_skipAttackObjSmall[_skipAttackEffectSmallOrder].SetActive(false);
+		_skipAttackObjSmall[_skipAttackEffectSmallOrder].transform.position = new Vector3(Random.Range(-4.5f, 0), Random.Range(0.5f, -2f), _skipAttackObjSmall[_skipAttackEffectSmallOrder].transform.position.z);
+		_skipAttackObjSmall[_skipAttackEffectSmallOrder++].SetActive(true);
 		
-		if(_skipattackeffectOrder1 >= _skipAttackObjSmall.Length)
-			_skipattackeffectOrder1 = 0;
+		if(_skipAttackEffectSmallOrder >= _skipAttackObjSmall.Length)
+			_skipAttackEffectSmallOrder = 0;
 	}
 	
-	int _skipattackeffectOrder=0;
-	int _skipattackeffectOrder1=0;
+	int _skipAttackEffectOrder=0;
+	int _skipAttackEffectSmallOrder=0;
 	
 	public void EventSKillOn(int index)
 	{
