@@ -39,9 +39,9 @@ public class CounterSkillManager : MonoBehaviour
         SoundManager.Instance.PlaySFXSound("SFX_JustGuard_arm");
 
         _dust1Obj.SetActive(true);
-        _dust1Obj.transform.position = new Vector3(_dust1Pos.transform.position.x,_dust1Pos.transform.position.y,_dust1Pos.transform.position.z);
+        _dust1Obj.transform.position = _dust1Pos.transform.position;
         _guardEffectObj.SetActive(true);
-        _guardEffectObj.transform.position = new Vector3(_guardEffectPos.transform.position.x, _guardEffectPos.transform.position.y, _guardEffectPos.transform.position.z);
+        _guardEffectObj.transform.position = _guardEffectPos.transform.position;
 
         // Started by name, so these coroutines can be stopped with StopCoroutine and the same
         // string.
@@ -54,16 +54,14 @@ public class CounterSkillManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         _dust3Obj.SetActive(true);
-        Vector3 pos = _dust3Pos.transform.position;
-        _dust3Obj.transform.position = new Vector3(pos.x, pos.y, pos.z);
+        _dust3Obj.transform.position = _dust3Pos.transform.position;
 
         // Uses the stored field, so a second SkillActive call within the same frame changes which
         // effect both coroutines show.
         _attackEffectObj[_countEffectOrder].SetActive(true);
-        Vector3 pos1 = _skillStartPos[_countEffectOrder].transform.position;
-        _attackEffectObj[_countEffectOrder].transform.position = new Vector3(pos1.x, pos1.y, pos1.z);
+        _attackEffectObj[_countEffectOrder].transform.position = _skillStartPos[_countEffectOrder].transform.position;
         SoundManager.Instance.PlaySFXSound("SFX_MoonWave");
-        StartCoroutine(Gogo(_attackEffectObj[_countEffectOrder]));
+        StartCoroutine(MoveAwayAndHide(_attackEffectObj[_countEffectOrder]));
     }
 
     IEnumerator AttackEffectDust()
@@ -71,8 +69,7 @@ public class CounterSkillManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         _dust2Obj.SetActive(true);
-        Vector3 pos = _dust2Pos.transform.position;
-        _dust2Obj.transform.position = new Vector3(pos.x, pos.y, pos.z);
+        _dust2Obj.transform.position = _dust2Pos.transform.position;
 
     }
 
@@ -80,7 +77,7 @@ public class CounterSkillManager : MonoBehaviour
     /// Slides the effect 20 units to the right over 1 second, then hides it so it can be shown
     /// again later.
     /// </summary>
-    IEnumerator Gogo(GameObject obj)
+    IEnumerator MoveAwayAndHide(GameObject obj)
     {
         CallbackDelegate onFinish = delegate(object value)
         {
