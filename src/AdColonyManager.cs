@@ -47,10 +47,8 @@ public class AdColonyManager : MonoBehaviour
         return retVal;
     }
     string[] GetZoneIds() {
-        // This placeholder is replaced at once; the result always has one entry per configured
-        // zone, in the same order.
-        string[] retVal = new string[] { string.Empty };
-        retVal = new string[_zoneIds.Length];
+        // One entry per configured zone, in the same order.
+        string[] retVal = new string[_zoneIds.Length];
         for(int i = 0; i < retVal.Length; i++) {
             retVal[i] = _zoneIds[i].zoneId_AOS;
         }

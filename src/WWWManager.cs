@@ -5,7 +5,6 @@ public class WWWManager : MonoBehaviour
 {
 
     public static GameObject _GameObject;
-    private bool _HttpEventListner = false;
 
     public static WWWManager _WWWManager = null;
     /// <summary>
@@ -42,9 +41,7 @@ public class WWWManager : MonoBehaviour
 
         // Listeners are checked after the request finishes, so one added during the wait still
         // gets the result.
-        _HttpEventListner = _OnHttpRequest != null;
-
-        if (_HttpEventListner)
+        if (_OnHttpRequest != null)
         {
             _OnHttpRequest(www);
         }
