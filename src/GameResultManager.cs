@@ -302,7 +302,7 @@ public class GameResultManager : MonoBehaviour
 
 		while (true) {
 			float nowT = (Time.time - startTime) / time;
-			updateScore = (int)Mathf.Lerp (80, score, nowT);
+			updateScore = (int)Mathf.Lerp (cutScore, score, nowT);
 
 			_playerScoreText.text = string.Format ("{0}", updateScore);
 			_scoreText.DisplayKillCount (updateScore);
