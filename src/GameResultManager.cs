@@ -195,7 +195,6 @@ public class GameResultManager : MonoBehaviour
 		int updateScore = 0;
 		int originBestScore = _bestScore;
 		float playerOriPosX = _playerObj.localPosition.x;
-		float miniRoadOriPosX = _miniRoadMoveFirst.localPosition.x;
 		bool isOver = false;
 
 		while (true) {
