@@ -13,13 +13,11 @@ public class WeaponItem : MonoBehaviour
     public Text _priceText;
 
     ShopController _shop;
-    int _index;
 
     public void SetItem(ShopController shop, WeaponData data, bool locked, int index)
     {
         _shop = shop;
         _data = data;
-        _index = index;
         _icon.sprite = PassiveManager.Instance._sprite._userGunIcon[data._assetName];
         SetLock(locked);
     }
